@@ -1,0 +1,9 @@
+using System;
+
+namespace Pay4MePCL
+{
+    public class GetAccountInfoResponse 
+    {
+        public String lastUpdateDate { get; set; }
+    }
+}

@@ -7,7 +7,7 @@ namespace Pay4MePCL
 		public Constants ()
 		{
 		}
-		public static String mhssUrl = "http://service.example:8090/mhss/User/";
+		public static String mhssUrl = Environment.GetEnvironmentVariable ("MHSS_URL") ?? "http://service.example:8090/mhss/User/";
 		public static String apikey = "YOUR_API_KEY";
     }
 }

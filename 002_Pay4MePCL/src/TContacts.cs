@@ -18,7 +18,7 @@ namespace Pay4MePCL
 
         public TContacts()
         {
-		arrCallItems = App.Database.GetItems ();
+		arrCallItems = App.Database.GetItems ().ToList ();
             arrHistoryItems = new ObservableCollection<HistoryItem> ();
             foreach (CallItem callItem in arrCallItems) {
                 HistoryItem htItem = new HistoryItem ();
@@ -34,6 +34,15 @@ namespace Pay4MePCL
                 arrHistoryItems.Insert (0, htItem);
             }
             arrAddItems = new List<AddItem> (); //for additem view
+
+        }
+
+        public void InitContacts (List<PhoneContactInfo> arrContactsInfo)
+        {
+            arrContacts = (from item in arrContactsInfo
+			orderby item.contactName
+			select item).ToList<PhoneContactInfo> ();
+            arrAddItems = new List<AddItem> (); //for additem view
             if (arrContacts != null) {
                 foreach (PhoneContactInfo item in arrContacts) {
                     if (validMsisdnVelrania (chuanhoaMsisdn (item.contactNumber))) {
@@ -46,14 +55,6 @@ namespace Pay4MePCL
                     }
                 }
             }
-
-        }
-
-        public void InitContacts (List<PhoneContactInfo> arrContactsInfo)
-        {
-            arrContacts = (from item in arrContactsInfo
-			orderby item.contactName
-			select item).ToList<PhoneContactInfo> ();
         }
 
  

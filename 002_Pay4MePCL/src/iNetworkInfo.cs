@@ -1,0 +1,7 @@
+namespace Pay4MePCL
+{
+    public interface iNetworkInfo
+    {
+        bool IsNetworkAvailable();
+    }
+}

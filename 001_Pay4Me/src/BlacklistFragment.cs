@@ -6,6 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Pay4MePCL;
+using Result = Android.App.Result;
 
 namespace Pay4Me
 {

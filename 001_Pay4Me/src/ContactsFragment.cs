@@ -210,7 +210,7 @@ namespace Pay4Me
                     phoneContact.contactNumber = ReplaceNumber(phoneContact.contactNumber);
                     // Only numbers that pass the carrier check are kept, so the list never holds
                     // other networks' numbers.
-                    if (TContacts.validMsisdnVelrania(TContacts.chuanhoaMsisdn(phoneContact.contactNumber, sCountryCode: "84")))
+                    if (TContacts.validMsisdnVelrania(TContacts.chuanhoaMsisdn(phoneContact.contactNumber, prefix: "84")))
                         MainActivity.contactList.Add(phoneContact);
                 } while (phonesCursor.MoveToNext());
             }

@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Pay4MePCL;
+using Result = Android.App.Result;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Java.Lang;

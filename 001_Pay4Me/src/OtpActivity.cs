@@ -8,6 +8,7 @@ using Android.Widget;
 using Android.OS;
 using Java.Lang;
 using Pay4MePCL;
+using Result = Android.App.Result;
 using Android.Content.Res;
 using Android.Text;
 using System.Threading;

@@ -117,6 +117,8 @@ namespace StandIn
             output.Clear();
             NetworkOn = true;
             ContactsFile = contactsFile ?? Path.Combine(BaseDir, "contacts.csv");
+            // The app's personal folder (its database lives there): .NET finds it as ~/Documents.
+            Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? ".", "Documents"));
 
             var designer = app.GetCustomAttribute<ResourceDesignerAttribute>();
             var resource = app.GetType(designer.FullName, true);

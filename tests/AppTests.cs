@@ -40,7 +40,9 @@ namespace Pay4Me.Tests
 
         protected string LogIn()
         {
-            Do("deny", "tab 4", "tap btnLogin", "type loginFragment_inputNumber " + Number, "tap loginFragment_btnContinue");
+            if (Device.PermissionRequest != null)
+                Do("deny");
+            Do("tab 4", "tap btnLogin", "type loginFragment_inputNumber " + Number, "tap loginFragment_btnContinue");
             return Do("type otpFragment_inputOtp " + server.Sms.LastMessage(Number), "tap otpFragment_btnFinish");
         }
 

@@ -266,7 +266,7 @@ namespace StandIn
         {
             if (view.Visibility != ViewStates.Visible)
                 return "";
-            var own = view is CompoundButton b ? (b.Checked ? "[x] " : "[ ] ") + b.Text : view is TextView t ? t.Text : "";
+            var own = view is CompoundButton b ? ((b.Checked ? "[x] " : "[ ] ") + b.Text).Trim() : view is TextView t ? t.Text : "";
             return string.Join(" | ", new[] { own }.Concat(view.Children.Select(RowText)).Where(s => s.Length > 0));
         }
     }

@@ -159,9 +159,11 @@ namespace Pay4Me.Tests
             Assert.True(App.p4mManager.GetBlacklist().Result);
             Assert.Equal(new[] { "84903123456", "84934567890" }, App.p4mManager.blackList.Select(m => m.msisdn));
             Do("longpress bList_listview 0");
-            Assert.DoesNotContain("Nguyễn Văn An", Do("choose Xoá"));
+            Assert.DoesNotContain("Nguyễn Văn An", Do("choose Xoá", "wait 1"));
             Assert.True(App.p4mManager.GetBlacklist().Result);
             Assert.Equal("84934567890", App.p4mManager.blackList.Single().msisdn);
+            Do("longpress bList_listview 0");
+            Assert.Contains("bList_lblBlackText: \"Danh sách trống\"", Do("choose Xoá"));
         }
 
         [Fact]
@@ -177,7 +179,7 @@ namespace Pay4Me.Tests
             Assert.True(App.p4mManager.GetWhitelist().Result);
             Assert.Equal("84891234567", App.p4mManager.whiteList.Single().msisdn);
             Do("longpress bList_listview 0");
-            Assert.Contains("bList_lblBlackText: \"Danh sách trống\"", Do("choose Xoá"));
+            Assert.Contains("bList_lblBlackText: \"Danh sách trống\"", Do("choose Xoá", "wait 1"));
             Assert.True(App.p4mManager.GetWhitelist().Result);
             Assert.Empty(App.p4mManager.whiteList);
         }

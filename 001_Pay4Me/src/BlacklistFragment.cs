@@ -65,10 +65,10 @@ namespace Pay4Me
 			var removedItem=App.Contacts.arrBlacklist[info.Position];
 			var removedNumber = removedItem.Number;
 			// Removal is sent to the server first, then the local mirror is updated; the
-			// visibility check that follows reads the manager's list.
+			// visibility check that follows reads that mirror.
 			App.p4mManager.RemoveBlacklist(removedNumber);
 			App.Contacts.RemoveBlackItem(App.Contacts.arrBlacklist[info.Position]);
-			if(App.p4mManager.blackList.Count>0){
+			if(App.Contacts.arrBlacklist.Count>0){
 				lblText.Visibility=ViewStates.Invisible;
 				listview.Visibility=ViewStates.Visible;
 				blackAdapter.NotifyDataSetChanged ();

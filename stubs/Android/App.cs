@@ -56,11 +56,10 @@ namespace Android.Content
         public Type Component { get; }
         public Android.Net.Uri Data { get; private set; }
         public Bundle Extras { get; private set; }
-        public ActivityFlags Flags { get; private set; }
 
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent PutExtras(Bundle extras) { Extras = extras; return this; }
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent AddFlags(ActivityFlags flags) { return this; }
     }
 
     public static class ContentUris
@@ -169,7 +168,7 @@ namespace Android.App
     using Android.Content.PM;
     using Android.Graphics.Drawables;
 
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     public enum ActionBarNavigationMode { Standard = 0, Tabs = 2 }
 
@@ -178,7 +177,6 @@ namespace Android.App
     {
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
-        public string Icon { get; set; }
     }
 
     public static class Application

@@ -29,8 +29,7 @@ namespace Android.OS
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public void PutInt(string key, int value) { values[key] = value; }
-        public int GetInt(string key) { return GetInt(key, 0); }
-        public int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out var v) ? (int)v : defaultValue; }
+        public int GetInt(string key) { return values.TryGetValue(key, out var v) ? (int)v : 0; }
     }
 }
 
@@ -38,15 +37,8 @@ namespace Android.Graphics
 {
     public struct Color
     {
-        public Color(int r, int g, int b) { R = (byte)r; G = (byte)g; B = (byte)b; }
-        public byte R { get; }
-        public byte G { get; }
-        public byte B { get; }
-        public static Color ParseColor(string colorString)
-        {
-            int rgb = Convert.ToInt32(colorString.TrimStart('#'), 16);
-            return new Color((rgb >> 16) & 0xff, (rgb >> 8) & 0xff, rgb & 0xff);
-        }
+        public Color(int r, int g, int b) { }
+        public static Color ParseColor(string colorString) { return new Color(); }
     }
 }
 
@@ -56,8 +48,7 @@ namespace Android.Graphics.Drawables
 
     public class ColorDrawable : Drawable
     {
-        public ColorDrawable(Color color) { Color = color; }
-        public Color Color { get; }
+        public ColorDrawable(Color color) { }
     }
 }
 

@@ -151,7 +151,7 @@ namespace StandIn
                     }
                     if (list.CreateContextMenu == null)
                         return "error: " + args[0] + " has no menu";
-                    var contextMenu = new Menu { Target = list, Info = new AdapterView.AdapterContextMenuInfo(null, position, list.Adapter.GetItemId(position)) };
+                    var contextMenu = new Menu { Target = list, Info = new AdapterView.AdapterContextMenuInfo(position) };
                     Device.Run(() => list.CreateContextMenu(contextMenu, list, contextMenu.Info));
                     if (contextMenu.Items.Count > 0)
                         Device.ContextMenu = contextMenu;

@@ -105,9 +105,8 @@ namespace Android.Widget
         public enum BufferType { Normal, Spannable, Editable }
 
         public string Text { get; set; } = "";
-        public Color TextColor { get; private set; }
         public void SetText(string text, BufferType type) { Text = text; }
-        public void SetTextColor(Color color) { TextColor = color; }
+        public void SetTextColor(Color color) { }
     }
 
     public class Button : TextView { }
@@ -137,19 +136,14 @@ namespace Android.Widget
     {
         public class AdapterContextMenuInfo : Java.Lang.Object, IContextMenuContextMenuInfo
         {
-            public AdapterContextMenuInfo(View targetView, int position, long id) { TargetView = targetView; Position = position; Id = id; }
-            public View TargetView { get; }
+            public AdapterContextMenuInfo(int position) { Position = position; }
             public int Position { get; }
-            public long Id { get; }
         }
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-            public AdapterView Parent { get; }
-            public View View { get; }
+            public ItemClickEventArgs(int position) { Position = position; }
             public int Position { get; }
-            public long Id { get; }
         }
 
         public BaseAdapter Adapter { get; set; }
@@ -157,7 +151,7 @@ namespace Android.Widget
 
         internal void PerformItemClick(int position)
         {
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, null, position, Adapter.GetItemId(position)));
+            ItemClick?.Invoke(this, new ItemClickEventArgs(position));
         }
     }
 

@@ -48,7 +48,6 @@ namespace Pay4Me.Tests
 
         protected string Subscribe()
         {
-            LogIn();
             server.Billing.MarkPaid(Number);
             return Do("tap btnRegister", "tap regFragment_btnRegister", "button OK");
         }

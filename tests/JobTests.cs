@@ -137,6 +137,7 @@ namespace Pay4Me.Tests
         [Fact]
         public void CancelTheServiceAfterConfirmation()
         {
+            LogIn();
             Subscribe();
             Do("tap btnRegister");
             Assert.Contains("dialog: Thông báo: Bạn đã huỷ thành công dịch vụ Pay For Me [OK]", Do("button Có"));
@@ -173,8 +174,8 @@ namespace Pay4Me.Tests
             LogIn();
             Assert.Contains("dialog: Thông báo: Bạn cần đăng ký dịch vụ để sử dụng tính năng này [OK]", Do("tap rowWhite"));
             Do("button OK");
-            server.Billing.MarkPaid(Number);
-            Do("tap btnRegister", "tap regFragment_btnRegister", "button OK", "tap rowWhite", "menu menu_add2list", "item add2list_listview 2");
+            Subscribe();
+            Do("tap rowWhite", "menu menu_add2list", "item add2list_listview 2");
             Assert.Contains("0. Phạm Thị Dung | 84891234567", Do("tap add2list_btnAdd"));
             Assert.True(App.p4mManager.GetWhitelist().Result);
             Assert.Equal("84891234567", App.p4mManager.whiteList.Single().msisdn);

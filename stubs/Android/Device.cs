@@ -163,13 +163,10 @@ namespace StandIn
         {
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(Ui);
-            try
-            {
-                try { action(); }
-                catch (Exception ex) { Crash(ex); }
-                Pump(30, true);
-            }
+            try { action(); }
+            catch (Exception ex) { Crash(ex); }
             finally { SynchronizationContext.SetSynchronizationContext(previous); }
+            Pump(30, true);
         }
 
         public static void Pump(double seconds, bool untilIdle)

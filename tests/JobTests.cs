@@ -100,7 +100,8 @@ namespace Pay4Me.Tests
             Do("deny", "tab 4", "tap btnLogin", "type loginFragment_inputNumber " + Number);
             Assert.Contains("otpFragment_btnResend: \"Gửi lại OTP 30s\" (disabled)", Do("tap loginFragment_btnContinue"));
             var first = server.Sms.LastMessage(Number);
-            Assert.Contains("otpFragment_btnResend: \"Gửi lại OTP\"", Do("wait 31"));
+            System.Threading.Thread.Sleep(31000); // real time, as a person waits: the shell runs what the timer posted meanwhile
+            Assert.Contains("otpFragment_btnResend: \"Gửi lại OTP\"", shell.Screen());
             Assert.Contains("(disabled)", Do("tap otpFragment_btnResend"));
             Assert.NotEqual(first, server.Sms.LastMessage(Number)); // a new SMS was sent; a repeat of six digits is one in a million
             Assert.Contains("lblID: \"" + Number + "\"", Do("type otpFragment_inputOtp " + server.Sms.LastMessage(Number), "tap otpFragment_btnFinish"));

@@ -44,6 +44,7 @@ namespace StandIn
         public string Do(string line)
         {
             string error;
+            Device.Pump(30, true); // a phone's main loop has already run what a timer or another thread posted
             try { error = Execute(line); }
             catch (Exception ex) { error = "error: " + ex.Message; }
             return error ?? Screen();
@@ -208,6 +209,7 @@ namespace StandIn
         /// <summary>The screen as text: what the device printed, the title, tabs, menu, views, dialogs.</summary>
         public string Screen()
         {
+            Device.Pump(30, true);
             var text = new StringBuilder();
             foreach (var line in Device.TakeOutput())
                 text.AppendLine("> " + line);

@@ -76,6 +76,7 @@ namespace Pay4Me
 			else{
 				listview.Visibility=ViewStates.Invisible;
 				lblText.Visibility=ViewStates.Visible;
+				blackAdapter.NotifyDataSetChanged ();
 			}
 			return true;
 		}
@@ -104,11 +105,10 @@ namespace Pay4Me
 			}
 		}
 
-		public override bool OnPrepareOptionsMenu(IMenu menu)
+		public override bool OnCreateOptionsMenu(IMenu menu)
 		{
-			// The menu is inflated on every prepare call, not once in OnCreateOptionsMenu.
 			MenuInflater.Inflate(Resource.Menu.add2list_menu, menu);
-			return base.OnPrepareOptionsMenu(menu);
+			return base.OnCreateOptionsMenu(menu);
 
 		}
 

@@ -214,6 +214,7 @@ namespace Pay4Me
                         MainActivity.contactList.Add(phoneContact);
                 } while (phonesCursor.MoveToNext());
             }
+            phonesCursor.Close();
         }
         /// <summary>
         /// Keeps '+' and the digits 0-9 in their original order; null input gives null, and input

@@ -125,7 +125,7 @@ namespace Pay4Me
             else
             {
                 lblNotify.SetTextColor(new Android.Graphics.Color(192, 192, 192));
-                sw1.Selected = false;
+                sw1.Checked = false;
             }
             sw1.Enabled = isEnable;
         }

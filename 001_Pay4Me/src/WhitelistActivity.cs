@@ -41,10 +41,10 @@ namespace Pay4Me
 
 		void ShowList ()
 		{
+			whiteAdapter.NotifyDataSetChanged ();
 			if (App.Contacts.arrWhitelist.Count > 0) {
 				lblText.Visibility = ViewStates.Invisible;
 				listview.Visibility = ViewStates.Visible;
-				whiteAdapter.NotifyDataSetChanged ();
 			} else {
 				listview.Visibility = ViewStates.Invisible;
 				lblText.Visibility = ViewStates.Visible;

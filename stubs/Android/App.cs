@@ -114,6 +114,7 @@ namespace Android.Database
         int GetColumnIndex(string columnName);
         string GetString(int columnIndex);
         long GetLong(int columnIndex);
+        void Close();
     }
 }
 
@@ -265,7 +266,6 @@ namespace Android.App
         protected virtual void OnDestroy() { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         public virtual bool OnCreateOptionsMenu(IMenu menu) { return true; }
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) { return true; }
         public virtual bool OnOptionsItemSelected(IMenuItem item) { return false; }
         public virtual void OnCreateContextMenu(IContextMenu menu, View v, IContextMenuContextMenuInfo menuInfo) { }
         public virtual bool OnContextItemSelected(IMenuItem item) { return false; }

@@ -80,6 +80,7 @@ namespace StandIn
         public int GetColumnIndex(string columnName) { return Array.IndexOf(columns, columnName); }
         public string GetString(int columnIndex) { return rows[position][columnIndex]?.ToString(); }
         public long GetLong(int columnIndex) { return Convert.ToInt64(rows[position][columnIndex]); }
+        public void Close() { rows.Clear(); }
     }
 
     public static class Device
@@ -186,6 +187,19 @@ namespace StandIn
                 }
             }
             finally { SynchronizationContext.SetSynchronizationContext(previous); }
+            try { Layout(Top?.ContentView); }
+            catch (Exception ex) { Crash(ex); }
+        }
+
+        /// <summary>The layout pass: a list that is not gone, even if invisible, fails as Android's does when its adapter's count changed unannounced.</summary>
+        static void Layout(View view)
+        {
+            if (view == null || view.Visibility == ViewStates.Gone)
+                return;
+            if (view is AdapterView list && list.Adapter != null && list.Adapter.Count != list.Adapter.NotifiedCount)
+                throw new InvalidOperationException("The content of the adapter has changed but ListView did not receive a notification.");
+            foreach (var child in view.Children)
+                Layout(child);
         }
 
         /// <summary>Removes one finishing activity: destroys it, hands its result to its caller and restarts the one it covered.</summary>

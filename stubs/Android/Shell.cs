@@ -201,9 +201,7 @@ namespace StandIn
         static Menu OptionsMenu(Activity activity)
         {
             var menu = new Menu();
-            if (activity.OnCreateOptionsMenu(menu))
-                activity.OnPrepareOptionsMenu(menu);
-            return menu;
+            return activity.OnCreateOptionsMenu(menu) ? menu : new Menu();
         }
 
         /// <summary>The screen as text: what the device printed, the title, tabs, menu, views, dialogs.</summary>

@@ -45,7 +45,6 @@ namespace Android.Views
         public int Id { get; set; }
         public ViewStates Visibility { get; set; }
         public virtual bool Enabled { get; set; } = true;
-        public bool Selected { get; set; }
         public ViewGroup Parent { get; internal set; }
         public event EventHandler Click;
 
@@ -129,7 +128,8 @@ namespace Android.Widget
         public abstract Java.Lang.Object GetItem(int position);
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
-        public void NotifyDataSetChanged() { }
+        internal int NotifiedCount; // the count its list last heard of, as Android's ListView keeps it
+        public void NotifyDataSetChanged() { NotifiedCount = Count; }
     }
 
     public class AdapterView : ViewGroup
@@ -146,7 +146,8 @@ namespace Android.Widget
             public int Position { get; }
         }
 
-        public BaseAdapter Adapter { get; set; }
+        BaseAdapter adapter;
+        public BaseAdapter Adapter { get { return adapter; } set { adapter = value; if (value != null) value.NotifiedCount = value.Count; } }
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         internal void PerformItemClick(int position)

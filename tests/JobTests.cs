@@ -67,6 +67,9 @@ namespace Pay4Me.Tests
             Assert.Contains("0. Lê Văn Cường", screen);
             Assert.DoesNotContain("1. ", screen);
             Assert.Equal("0771234567", App.Database.GetItems().Single().number);
+            Device.Quit();
+            Start();
+            Assert.Contains("0. Lê Văn Cường | 0771234567", Do("allow", "tab 3")); // a stored call gets its contact's name
         }
 
         [Fact]

@@ -126,7 +126,7 @@ namespace Pay4MePCL
                     ID = 0, 
                     accountId = accountId, 
                     authenticationId = authenticationId, 
-                    prefix = App.Prefix
+                    prefix = Prefix ?? App.Prefix
                 };
                 App.Database.DeleteLoginItem (0);
                 App.Database.SaveLoginItem (l);

@@ -55,6 +55,13 @@ namespace Pay4MePCL
                     }
                 }
             }
+            foreach (HistoryItem h in arrHistoryItems) {
+                String name = h.number == "Chưa có trong danh bạ" ? ContactNameWithNumber (h.contactName) : null;
+                if (name != null) {
+                    h.number = h.contactName;
+                    h.contactName = name;
+                }
+            }
         }
 
  

@@ -147,7 +147,7 @@ namespace Android.Widget
         }
 
         BaseAdapter adapter;
-        public BaseAdapter Adapter { get { return adapter; } set { adapter = value; if (value != null) value.NotifiedCount = value.Count; } }
+        public BaseAdapter Adapter { get { return adapter; } set { adapter = value; value?.NotifyDataSetChanged(); } }
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         internal void PerformItemClick(int position)

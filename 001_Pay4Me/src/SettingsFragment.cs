@@ -36,8 +36,6 @@ namespace Pay4Me
         {
             base.OnCreateView(inflater, container, savedInstanceState);
 
-            #region SourceGit
-
             View v = inflater.Inflate(Resource.Layout.tab_setting, container, false);
 
             TableRow row1 = v.FindViewById<TableRow>(Resource.Id.rowHelp);
@@ -102,7 +100,6 @@ namespace Pay4Me
             };
 
             return v;
-            #endregion
         }
 
         private void EnableLogin(bool isEnable)

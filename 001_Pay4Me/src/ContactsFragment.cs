@@ -38,7 +38,7 @@ namespace Pay4Me
         {
             get { return "ContactsFragment"; }
         }
-        private SearchView searchView1;
+        private SearchView searchView;
         private ContactsAdapter contactsAdapter;
         private ListView contactsListView;
         private List<PhoneContactInfo> listContact;
@@ -266,13 +266,13 @@ namespace Pay4Me
                 Dial(contact.contactNumber);
             };
 
-            searchView1 = v.FindViewById<SearchView>(Resource.Id.edt_search);
-            searchView1.QueryTextChange += OnTextChange;
+            searchView = v.FindViewById<SearchView>(Resource.Id.edt_search);
+            searchView.QueryTextChange += OnTextChange;
 
-            searchView1.Click += (object sender, EventArgs e) =>
+            searchView.Click += (object sender, EventArgs e) =>
             {
-                Console.WriteLine("searchView1 OnClicked!");
-                if (searchView1.RequestFocus())
+                Console.WriteLine("searchView OnClicked!");
+                if (searchView.RequestFocus())
                 {
                     Activity.Window.SetSoftInputMode(SoftInput.StateVisible);
                 }

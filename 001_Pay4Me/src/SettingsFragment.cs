@@ -25,7 +25,7 @@ namespace Pay4Me
         Button btnLogin, btnReg;
         TableRow rowLogout;
         TextView lblAccountId, lblRegister, lblNotify;
-        Switch sw1;
+        Switch switchInvite;
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -38,14 +38,14 @@ namespace Pay4Me
 
             View v = inflater.Inflate(Resource.Layout.tab_setting, container, false);
 
-            TableRow row1 = v.FindViewById<TableRow>(Resource.Id.rowHelp);
-            row1.Click += (sender, e) =>
+            TableRow rowHelp = v.FindViewById<TableRow>(Resource.Id.rowHelp);
+            rowHelp.Click += (sender, e) =>
             {
                 Intent myWebIntent = new Intent(Activity, typeof(WebActivity));
                 StartActivity(myWebIntent);
             };
-            TableRow row2 = v.FindViewById<TableRow>(Resource.Id.rowRate);
-            row2.Click += (sender, e) =>
+            TableRow rowRate = v.FindViewById<TableRow>(Resource.Id.rowRate);
+            rowRate.Click += (sender, e) =>
             {
                 string idPackage = Android.App.Application.Context.PackageName;
                 try
@@ -78,10 +78,10 @@ namespace Pay4Me
             EnableLogin(true);
             btnReg = v.FindViewById<Button>(Resource.Id.btnRegister);
             btnReg.Click += OnRegClicked;
-            sw1 = v.FindViewById<Switch>(Resource.Id.switchInvite);
+            switchInvite = v.FindViewById<Switch>(Resource.Id.switchInvite);
             // The switch flips before the server call; if the network is down or the call fails,
             // OnAppearing puts it back to the state stored in userInfo.
-            sw1.Click += async (object o, EventArgs e) =>
+            switchInvite.Click += async (object o, EventArgs e) =>
             {
                 if (App.p4mManager != null && App.p4mManager.IsLogin)
                 {
@@ -91,7 +91,7 @@ namespace Pay4Me
                         OnAppearing();
                         return;
                     }
-                    if (!await App.p4mManager.SetInvite(sw1.Checked))
+                    if (!await App.p4mManager.SetInvite(switchInvite.Checked))
                     {
                         Disp.DisplayAlert(Activity, "Thông báo", App.p4mManager.ErrorMessage, "OK");
                         OnAppearing();
@@ -115,16 +115,16 @@ namespace Pay4Me
                 lblNotify.SetTextColor(new Android.Graphics.Color(0, 0, 0));
                 // A makeBlockStatus of 0 shows the switch on; any other value shows it off.
                 if (App.p4mManager.userInfo.makeBlockStatus == 0)
-                    sw1.Checked = true;
+                    switchInvite.Checked = true;
                 else
-                    sw1.Checked = false;
+                    switchInvite.Checked = false;
             }
             else
             {
                 lblNotify.SetTextColor(new Android.Graphics.Color(192, 192, 192));
-                sw1.Checked = false;
+                switchInvite.Checked = false;
             }
-            sw1.Enabled = isEnable;
+            switchInvite.Enabled = isEnable;
         }
 
         private void EnableRegister(bool isRegister, bool isEnable)
@@ -309,8 +309,8 @@ namespace Pay4Me
                     return;
                 }
 
-                Intent myGiaoDienScreen = new Intent(Activity, typeof(BlacklistActivity));
-                StartActivity(myGiaoDienScreen);
+                Intent myBlacklistIntent = new Intent(Activity, typeof(BlacklistActivity));
+                StartActivity(myBlacklistIntent);
             }
             else
             {

@@ -59,7 +59,7 @@ namespace Pay4Me
             intent.SetData(Android.Net.Uri.Parse("tel:" + Caller.Call(number)));
             // StartActivity runs only when a handler or phone type is found, yet Dial returns true
             // either way.
-            if (IsIntentAvailable(base.Activity, intent))
+            if (IsIntentAvailable(Activity, intent))
             {
                 StartActivity(intent);
             }

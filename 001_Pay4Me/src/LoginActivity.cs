@@ -51,8 +51,8 @@ namespace Pay4Me
 				return;
 			}
 
-			var actis=await App.p4mManager.Activate (inputNumber.Text);
-			if (actis)
+			var okSent=await App.p4mManager.Activate (inputNumber.Text);
+			if (okSent)
 			{
 				Intent i = new Intent(this, typeof(OtpActivity));
 				// Request code 0 is not checked on return; any Ok result closes this screen.

@@ -135,8 +135,7 @@ namespace Pay4MePCL
 					App.Prefix = Prefix;
                 }
 
-				bool s = await restService.Login(accountId, authenticationId);
-				IsLogin = s;
+				IsLogin = await restService.Login(accountId, authenticationId);
             }
             if (IsLogin) {
                 if (await restService.GetUserInfo ())
